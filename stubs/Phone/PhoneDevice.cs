@@ -3,6 +3,7 @@
 using System.Reflection;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.ApplicationModel.DataTransfer;
+using Microsoft.Maui.Devices.Sensors;
 using Microsoft.Maui.Storage;
 
 namespace UIArt01.Phone;
@@ -19,6 +20,7 @@ public static class PhoneDevice
         Set(typeof(FileSystem), "SetCurrent", new PhoneFileSystem(folder));
         Set(typeof(Clipboard), "SetDefault", new PhoneClipboard());
         Set(typeof(Launcher), "SetDefault", new PhoneLauncher());
+        Set(typeof(Accelerometer), "SetDefault", new PhoneAccelerometer());
     }
 
     static void Set(Type type, string setter, object implementation)

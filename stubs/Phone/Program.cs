@@ -34,5 +34,15 @@ foreach (var root in webView.RootComponents)
 manager.Navigate("/");
 app.Run(manager.Serve);
 
+// Each line typed on the console is one accelerometer reading.
+var accelerometer = (PhoneAccelerometer)Microsoft.Maui.Devices.Sensors.Accelerometer.Default;
+_ = Task.Run(() =>
+{
+    for (string line; (line = Console.ReadLine()) != null;)
+    {
+        accelerometer.Read(line);
+    }
+});
+
 Console.WriteLine("Open " + address + " in a browser. Data folder: " + Microsoft.Maui.Storage.FileSystem.Current.AppDataDirectory);
 app.Run();
