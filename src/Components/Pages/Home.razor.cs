@@ -20,6 +20,8 @@ namespace UIArt01.Components.Pages
         private string verCode = AppInfo.Current.BuildString;
         private string updatedisplay = "display:none;";
         private string updatetext = "アップデート";
+        //更新サーバー(環境変数UIART01_UPDATE_URLで変更)
+        private string updateurl = Environment.GetEnvironmentVariable("UIART01_UPDATE_URL") ?? "https://studio.example/uiart01/";
         
         //クラス
         [Inject]
@@ -89,7 +91,7 @@ namespace UIArt01.Components.Pages
         {
             if (updateState.Flag)
             {
-                GetLatestVersion("https://studio.example/uiart01/DimensionVersion.txt");
+                GetLatestVersion(updateurl + "DimensionVersion.txt");
             }
             else
             {
@@ -148,7 +150,7 @@ namespace UIArt01.Components.Pages
                 filename = "UIArt01_" + latestver.ToString() + ".apk";
                 filepath = Path.Combine(FileSystem.Current.CacheDirectory, filename);
 
-                string downloadURL = "https://studio.example/uiart01/" + filename;
+                string downloadURL = updateurl + filename;
 
                 using (HttpClient httpClient = new HttpClient())
                 {
