@@ -12,6 +12,7 @@ public sealed class UpdateTests : IDisposable
     readonly HttpListener server = new();
     readonly Dictionary<string, byte[]> served = new();
     readonly string url;
+    readonly TaskCompletionSource download = new();
 
     public UpdateTests()
     {
@@ -27,6 +28,10 @@ public sealed class UpdateTests : IDisposable
             while (true)
             {
                 var context = await server.GetContextAsync();
+                if (context.Request.Url.AbsolutePath.EndsWith(".apk"))
+                {
+                    await download.Task;
+                }
                 await context.Response.OutputStream.WriteAsync(served[context.Request.Url.Segments.Last()]);
                 context.Response.Close();
             }
@@ -69,6 +74,11 @@ public sealed class UpdateTests : IDisposable
         {
             app.Root.WaitForAssertion(() => Assert.Equal("", app.Root.Find("#updatebar").GetAttribute("style")), TimeSpan.FromSeconds(10));
             app.Root.Find("#updatebar").Click();
+            // A Home opened again while the package downloads shows the download too.
+            app.Navigation.NavigateTo("info");
+            app.Navigation.NavigateTo("");
+            Assert.Equal("ダウンロード中…", app.Root.Find("#updatetext").TextContent);
+            download.SetResult();
 
             var package = Path.Combine(cache, "UIArt01_2.apk");
             app.Root.WaitForAssertion(() => Assert.Contains("Installer: " + package, console.ToString()), TimeSpan.FromSeconds(10));
