@@ -32,6 +32,14 @@ public sealed class UpdateTests : IDisposable
                 {
                     await download.Task;
                 }
+                if (!served.ContainsKey(context.Request.Url.Segments.Last()))
+                {
+                    // The connection drops halfway through the file.
+                    context.Response.ContentLength64 = 4096;
+                    await context.Response.OutputStream.WriteAsync(new byte[1024]);
+                    context.Response.Abort();
+                    continue;
+                }
                 await context.Response.OutputStream.WriteAsync(served[context.Request.Url.Segments.Last()]);
                 context.Response.Close();
             }
@@ -89,5 +97,20 @@ public sealed class UpdateTests : IDisposable
         {
             Console.SetOut(output);
         }
+    }
+
+    [Fact]
+    public void ADownloadCutOffShowsTheBarAgain()
+    {
+        served["DimensionVersion.txt"] = "2"u8.ToArray();
+        using var app = new RunningApp();
+        app.Root.WaitForAssertion(() => Assert.Equal("", app.Root.Find("#updatebar").GetAttribute("style")), TimeSpan.FromSeconds(10));
+        app.Root.Find("#updatebar").Click();
+        Assert.Equal("ダウンロード中…", app.Root.Find("#updatetext").TextContent);
+        download.SetResult();
+
+        app.Root.WaitForAssertion(() => Assert.Equal("アップデート", app.Root.Find("#updatetext").TextContent), TimeSpan.FromSeconds(10));
+        Assert.Equal("", app.Root.Find("#updatebar").GetAttribute("style"));
+        Assert.False(File.Exists(Path.Combine(FileSystem.Current.CacheDirectory, "UIArt01_2.apk")));
     }
 }

@@ -115,7 +115,7 @@ namespace UIArt01.Components.Pages
         public async Task GetLatestVersion(string url)
         {
             //URLから最新バージョンコードを取得
-            HttpClient http = new HttpClient();
+            using HttpClient http = new HttpClient();
             HttpResponseMessage response = await http.GetAsync(url);
             response.EnsureSuccessStatusCode();
             string responseBody = await response.Content.ReadAsStringAsync();
@@ -152,18 +152,28 @@ namespace UIArt01.Components.Pages
 
                 string downloadURL = updateurl + filename;
 
-                using (HttpClient httpClient = new HttpClient())
+                try
                 {
-                    using (var response = await httpClient.GetAsync(downloadURL, HttpCompletionOption.ResponseHeadersRead))
+                    using (HttpClient httpClient = new HttpClient())
                     {
-                        using (Stream responseContent = await response.Content.ReadAsStreamAsync())
+                        using (var response = await httpClient.GetAsync(downloadURL, HttpCompletionOption.ResponseHeadersRead))
                         {
-                            using (var fileStream = new FileStream(filepath, FileMode.Create))
+                            response.EnsureSuccessStatusCode();
+                            using (Stream responseContent = await response.Content.ReadAsStreamAsync())
                             {
-                                await responseContent.CopyToAsync(fileStream);
+                                using (var fileStream = new FileStream(filepath, FileMode.Create))
+                                {
+                                    await responseContent.CopyToAsync(fileStream);
+                                }
                             }
                         }
                     }
+                }
+                catch (Exception ex)
+                {
+                    //途中で切れたファイルは残さない
+                    System.Console.WriteLine("Exception: " + ex.Message);
+                    File.Delete(filepath);
                 }
                 if (File.Exists(filepath))
                 {
