@@ -13,8 +13,6 @@ using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Maui.ApplicationModel.DataTransfer;
 using Microsoft.Maui.Storage;
 
-using UIArt01.Components.Pages;
-
 namespace UIArt01.Components.Pages;
 
 [Route("/viewer")]
