@@ -14,11 +14,11 @@ public class ColorTests
     public void SavesANewColourAfterTheSavedOnes()
     {
         using var app = new RunningApp(Red);
-        app.Navigation.NavigateTo("color");
+        app.Do(() => app.Navigation.NavigateTo("color"));
 
-        Tilt("1 0 -1");
+        app.Do(() => Tilt("1 0 -1"));
         Assert.Equal("#FF8000", app.Root.Find("#colorcode").TextContent);
-        app.Root.Find("#confirmimg").Click();
+        app.Do(() => app.Root.Find("#confirmimg").Click());
 
         Assert.Equal(new[] { Red, "255,128,0,#FF8000,false" }, File.ReadAllLines(RunningApp.CsvPath));
         Assert.EndsWith("/viewer", app.Navigation.Uri);
@@ -29,11 +29,11 @@ public class ColorTests
     public void EditingReplacesTheFlaggedEntryInPlace()
     {
         using var app = new RunningApp(Red, "0,255,0,#00FF00,true", Blue);
-        app.Navigation.NavigateTo("color");
+        app.Do(() => app.Navigation.NavigateTo("color"));
 
         Assert.Equal("#00FF00", app.Root.Find("#colorcode").TextContent);
-        Tilt("0 2 -0.5");
-        app.Root.Find("#confirmimg").Click();
+        app.Do(() => Tilt("0 2 -0.5"));
+        app.Do(() => app.Root.Find("#confirmimg").Click());
 
         Assert.Equal(new[] { Red, "128,255,64,#80FF40,false", Blue }, File.ReadAllLines(RunningApp.CsvPath));
     }
@@ -42,10 +42,10 @@ public class ColorTests
     public void LeavingWithoutSavingClearsTheFlag()
     {
         using var app = new RunningApp(Red, "0,255,0,#00FF00,true");
-        app.Navigation.NavigateTo("color");
-        Tilt("1 1 1");
+        app.Do(() => app.Navigation.NavigateTo("color"));
+        app.Do(() => Tilt("1 1 1"));
 
-        app.Navigation.NavigateTo("");
+        app.Do(() => app.Navigation.NavigateTo(""));
 
         Assert.Equal(new[] { Red, "0,255,0,#00FF00,false" }, File.ReadAllLines(RunningApp.CsvPath));
     }

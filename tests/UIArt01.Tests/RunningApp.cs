@@ -42,6 +42,12 @@ sealed class RunningApp : IDisposable
 
     public IRenderedComponent<IComponent> Root { get; }
 
+    /// <summary>
+    /// Does one step of the test on the app's dispatcher and waits for it, as the version check that Home starts
+    /// may hold the dispatcher when the step comes, and bUnit's clicks and navigation would then run later.
+    /// </summary>
+    public void Do(Action step) => Root.InvokeAsync(step).Wait();
+
     public NavigationManager Navigation => context.Services.GetRequiredService<NavigationManager>();
 
     public static string CsvPath => Path.Combine(FileSystem.Current.AppDataDirectory, "value.csv");

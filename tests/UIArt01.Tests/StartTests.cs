@@ -10,7 +10,7 @@ public class StartTests
         Assert.Equal("Dimension", app.Root.Find("#title").TextContent);
         Assert.Equal(3, app.Root.FindAll("#toolbar a").Count);
 
-        app.Navigation.NavigateTo(app.Root.Find("#toolbar a[href=info]").GetAttribute("href"));
+        app.Do(() => app.Navigation.NavigateTo(app.Root.Find("#toolbar a[href=info]").GetAttribute("href")));
         Assert.Contains("UIArtシリーズ", app.Root.Find("#sentences").TextContent);
     }
 }

@@ -81,10 +81,10 @@ public sealed class UpdateTests : IDisposable
         try
         {
             app.Root.WaitForAssertion(() => Assert.Equal("", app.Root.Find("#updatebar").GetAttribute("style")), TimeSpan.FromSeconds(10));
-            app.Root.Find("#updatebar").Click();
+            app.Do(() => app.Root.Find("#updatebar").Click());
             // A Home opened again while the package downloads shows the download too.
-            app.Navigation.NavigateTo("info");
-            app.Navigation.NavigateTo("");
+            app.Do(() => app.Navigation.NavigateTo("info"));
+            app.Do(() => app.Navigation.NavigateTo(""));
             Assert.Equal("ダウンロード中…", app.Root.Find("#updatetext").TextContent);
             download.SetResult();
 
@@ -105,7 +105,7 @@ public sealed class UpdateTests : IDisposable
         served["DimensionVersion.txt"] = "2"u8.ToArray();
         using var app = new RunningApp();
         app.Root.WaitForAssertion(() => Assert.Equal("", app.Root.Find("#updatebar").GetAttribute("style")), TimeSpan.FromSeconds(10));
-        app.Root.Find("#updatebar").Click();
+        app.Do(() => app.Root.Find("#updatebar").Click());
         Assert.Equal("ダウンロード中…", app.Root.Find("#updatetext").TextContent);
         download.SetResult();
 

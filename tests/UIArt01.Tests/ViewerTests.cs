@@ -11,7 +11,7 @@ public class ViewerTests
     static RunningApp OpenViewer()
     {
         var app = new RunningApp(Red, Green, Blue);
-        app.Navigation.NavigateTo("viewer");
+        app.Do(() => app.Navigation.NavigateTo("viewer"));
         return app;
     }
 
@@ -23,7 +23,7 @@ public class ViewerTests
         using var app = OpenViewer();
 
         Assert.Equal(new[] { "#0000FF", "#00FF00", "#FF0000" }, Codes(app));
-        app.Root.FindAll("#eachbox")[1].Click();
+        app.Do(() => app.Root.FindAll("#eachbox")[1].Click());
         Assert.Equal("#00FF00", await Clipboard.Default.GetTextAsync());
     }
 
@@ -32,15 +32,15 @@ public class ViewerTests
     {
         using var app = OpenViewer();
 
-        app.Root.Find("img[src$='/delete.svg']").Click();
-        app.Root.FindAll("#eachbox")[0].Click();
+        app.Do(() => app.Root.Find("img[src$='/delete.svg']").Click());
+        app.Do(() => app.Root.FindAll("#eachbox")[0].Click());
         Assert.Equal(new[] { "#00FF00", "#FF0000" }, Codes(app));
-        app.Root.Find("#confirmimg").Click();
+        app.Do(() => app.Root.Find("#confirmimg").Click());
         Assert.Equal(new[] { Red, Green }, File.ReadAllLines(RunningApp.CsvPath));
 
-        app.Root.Find("img[src$='/delete.svg']").Click();
-        app.Root.FindAll("#eachbox")[0].Click();
-        app.Root.Find("#canselimg").Click();
+        app.Do(() => app.Root.Find("img[src$='/delete.svg']").Click());
+        app.Do(() => app.Root.FindAll("#eachbox")[0].Click());
+        app.Do(() => app.Root.Find("#canselimg").Click());
         Assert.Equal(new[] { "#00FF00", "#FF0000" }, Codes(app));
         Assert.Equal(new[] { Red, Green }, File.ReadAllLines(RunningApp.CsvPath));
     }
@@ -50,8 +50,8 @@ public class ViewerTests
     {
         using var app = OpenViewer();
 
-        app.Root.Find("img[src$='/copy.svg']").Click();
-        app.Root.FindAll("#eachbox")[1].Click();
+        app.Do(() => app.Root.Find("img[src$='/copy.svg']").Click());
+        app.Do(() => app.Root.FindAll("#eachbox")[1].Click());
 
         Assert.Equal(new[] { Red, Green, Green, Blue }, File.ReadAllLines(RunningApp.CsvPath));
     }
@@ -61,8 +61,8 @@ public class ViewerTests
     {
         using var app = OpenViewer();
 
-        app.Root.Find("img[src$='/edit.svg']").Click();
-        app.Root.FindAll("#eachbox")[0].Click();
+        app.Do(() => app.Root.Find("img[src$='/edit.svg']").Click());
+        app.Do(() => app.Root.FindAll("#eachbox")[0].Click());
 
         Assert.Equal(new[] { Red, Green, "0,0,255,#0000FF,true" }, File.ReadAllLines(RunningApp.CsvPath));
         Assert.EndsWith("/color", app.Navigation.Uri);
